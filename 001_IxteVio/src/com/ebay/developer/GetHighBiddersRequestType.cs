@@ -1,0 +1,29 @@
+ using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using System.Diagnostics;
+
+namespace IxteVio.com.ebay.developer {
+
+
+    /// <remarks/>
+    [GeneratedCodeAttribute("System.Xml", "2.0.50727.4927")]
+    [DesignerCategoryAttribute("code")]
+    [DebuggerStepThroughAttribute()]
+    [XmlTypeAttribute(Namespace="urn:ebay:apis:eBLBaseComponents")]
+    [Serializable()]
+    public class GetHighBiddersRequestType : AbstractRequestType {
+        private string itemIDField;
+        
+        /// <remarks/>
+        public string ItemID {
+            get {
+                return this.itemIDField;
+            }
+            set {
+                this.itemIDField = value;
+            }
+        }
+    }
+}
