@@ -566,7 +566,7 @@ namespace DevExpress.Web.NavBar
 		/// </summary>
 		protected override void OnPreRender(EventArgs e) {
 			base.OnPreRender(e);
-			CreateControlHierarchy(true);
+			CreateControls();
 			if(HasVisibleChildren) {
 				RegisterClientScript();
 				Page.ClientScript.GetPostBackEventReference(this, "");

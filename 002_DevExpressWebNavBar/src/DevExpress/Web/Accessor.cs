@@ -52,7 +52,7 @@ namespace DevExpress.Web {
 			// Nothing is set and no error is raised when the property is missing or its converter
 			// cannot read a string.
 			if(descriptor != null && descriptor.Converter != null && descriptor.Converter.CanConvertFrom(typeof(string))) {
-				object val = descriptor.Converter.ConvertFromString(value);
+				object val = descriptor.Converter.ConvertFromString(null, System.Globalization.CultureInfo.CurrentCulture, value);
 				descriptor.SetValue(obj, val);
 			}
 		}
