@@ -306,9 +306,9 @@ namespace IxteVio.BLL
 							else if (pi.PropertyType == typeof(decimal))
 							{
 								decimal d = (decimal)mi.Invoke(exportitem.InventoryItem, null);
-								// "n2" follows the current culture, so group separators may add
-								// commas to values of 1,000 or more.
-								csv.Write(d.ToString("n2"));
+								// No group separators and a culture-free point, so no comma splits
+								// the column.
+								csv.Write(d.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 							}
 							else if (pi.PropertyType == typeof(Int32))
 							{

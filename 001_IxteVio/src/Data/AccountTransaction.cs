@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using NHibernate;
-using NHibernate.Expression;
 namespace IxteVio.Data {
 	public class AccountTransaction : DataObject {
 		private DateTime transactionDate;
@@ -221,7 +220,7 @@ namespace IxteVio.Data {
 			if (number.Length > 0) q.SetParameter("number", number);
 			// The count ignores the limit, so it reports every match even when the returned list
 			// is cut short.
-			count = (int) q.UniqueResult();			
+			count = (int)(long) q.UniqueResult();			
 
 			// get the transactions
 			q = session.CreateQuery("select t.Id " + query + " order by t.TransactionDate");

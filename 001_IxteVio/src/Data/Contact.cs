@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using NHibernate;
-using NHibernate.Expression;
 using IxteVio.BLL;
 
 namespace IxteVio.Data
@@ -351,7 +350,7 @@ namespace IxteVio.Data
                 formattedString = "%" + formattedString + "%";
             }
             queryCount.SetParameter("text", formattedString);
-            count = (int)queryCount.UniqueResult();
+            count = (int)(long)queryCount.UniqueResult();
             // Load Contacts
             ArrayList Array = new ArrayList();
             IQuery query = session.CreateQuery("select c.Id from Contact c \r\n\t\t\t\twhere (c.Name like :text or c.Company like :text or c.FileAs like :text) \r\n\t\t\t\tand c.Deleted = 0 \r\n\t\t\t\torder by c.FileAs");

@@ -49,7 +49,7 @@ namespace IxteVio.Data
 				cfg = new Configuration();
 				ArrayList dataPathProperties = new ArrayList();
 				// Make a list of the properties whose values need data.path substituted.
-				foreach (object key in cfg.Properties.Keys)
+				foreach (string key in cfg.Properties.Keys)
 				{
 					// Every configuration value containing ${data.path} gets the data folder
 					// substituted, not only the connection string.
@@ -59,14 +59,14 @@ namespace IxteVio.Data
 					}
 				}
 				// Can't change a collection while enumerating, so do it after.
-				foreach (object key in dataPathProperties)
+				foreach (string key in dataPathProperties)
 				{
 					string st = (string)cfg.Properties[key];
 					cfg.Properties[key] = st.Replace("${data.path}", dataPath);
 				}
 
 				// Check that the data file exists; if not, copy it from an earlier version or the application folder.
-				CheckDataBaseExists((string)cfg.Properties["hibernate.connection.connection_string"]);
+				CheckDataBaseExists((string)cfg.Properties["connection.connection_string"]);
 				
 				cfg.AddAssembly("IxteVio");
 				factory = cfg.BuildSessionFactory();
@@ -171,7 +171,7 @@ namespace IxteVio.Data
 			{
 				// The drop is allowed to fail so the upgrade also runs when the table does not
 				// exist yet.
-				q = s.CreateSQLQuery("drop table SettingsNameValue", 
+				q = s.CreateSQLQuery("drop table SettingsNameValue").AddEntity(
 					"InventoryItem", typeof(InventoryItem));
 				q.UniqueResult();
 			}
@@ -185,7 +185,7 @@ namespace IxteVio.Data
                     UpdatedOn DATETIME null,
                     primary key (NameValueId)
                 )";
-			q = s.CreateSQLQuery(sql, "InventoryItem", typeof(InventoryItem));
+			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
 			q.UniqueResult();
 
 			
@@ -193,7 +193,7 @@ namespace IxteVio.Data
 			sql = @"update Settings s
                 set s.DbMajorVersion = 1, s.DbMinorVersion = 2
                 ";
-			q = s.CreateSQLQuery(sql, "InventoryItem", typeof(InventoryItem));
+			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
 			q.UniqueResult();
 			s.Close();
 		}
@@ -211,20 +211,20 @@ namespace IxteVio.Data
 			string sql = @"alter table Settings add 
                 Splash bit, CheckForUpdates bit, DownloadWarning bit
                 ";
-			q = s.CreateSQLQuery(sql, "InventoryItem", typeof(InventoryItem));
+			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
 			q.UniqueResult();
 			
 			sql = @"update Settings s
                 set s.Splash = 1, s.CheckForUpdates = 1, s.DownloadWarning = 1
                 ";
-			q = s.CreateSQLQuery(sql, "InventoryItem", typeof(InventoryItem));
+			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
 			q.UniqueResult();
 			
 
 			// Not sure why this fails, but works from Query Analyzer.
 			try
 			{
-				q = s.CreateSQLQuery("drop table CategoryMapping", 
+				q = s.CreateSQLQuery("drop table CategoryMapping").AddEntity(
 					"InventoryItem", typeof(InventoryItem));
 				q.UniqueResult();
 			}
@@ -239,14 +239,14 @@ namespace IxteVio.Data
                     Deleted bit null,
                     primary key (CategoryMappingId)
                 )";
-			q = s.CreateSQLQuery(sql, "InventoryItem", typeof(InventoryItem));
+			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
 			q.UniqueResult();
 
 			// Version must be last, in case there's an error, it will retry the next time through.
 			sql = @"update Settings s
                 set s.DbMajorVersion = 1, s.DbMinorVersion = 3
                 ";
-			q = s.CreateSQLQuery(sql, "InventoryItem", typeof(InventoryItem));
+			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
 			q.UniqueResult();
 
 			s.Close();

@@ -30,7 +30,7 @@ namespace IxteVio.Data
 		private decimal percentage;
 		private decimal cost;
 		private string notes;
-		// these are set by update events when stock in / stock out rows are added/deleted
+		// these are counted from the item's sales by Save, which Sale.Save and Sale.Delete call
 		private int qoh;
 		private int committed;
 		private int available;
@@ -327,10 +327,32 @@ namespace IxteVio.Data
 			dirty = false;
 			updatedOn = System.DateTime.Now;
 			ISession session = Database.Configure().OpenSession();
+			CountStock(session);
 			ITransaction t = session.BeginTransaction();
 			session.SaveOrUpdate(this);
 			t.Commit();
 			session.Close();
+		}
+
+		/// <summary>
+		/// Paid and Sold sales have taken their units out of stock; Open ones hold units committed
+		/// to a buyer. Cancelled, refunded and unsold lots leave the stock as it was.
+		/// </summary>
+		private void CountStock(ISession session)
+		{
+			qoh = quantity;
+			committed = 0;
+			IQuery q = session.CreateQuery(@"select s.Status, sum(s.Quantity) from Sale s 
+				where s.InventoryItemId = :item and s.Deleted = 0 group by s.Status");
+			q.SetParameter("item", id);
+			foreach(object[] row in q.List())
+			{
+				SaleStatus status = (SaleStatus)row[0];
+				int units = Convert.ToInt32(row[1]);
+				if(status == SaleStatus.Paid || status == SaleStatus.Sold) qoh -= units;
+				else if(status == SaleStatus.Open) committed += units;
+			}
+			available = qoh - committed;
 		}
 
 		/// <summary>
@@ -408,7 +430,7 @@ namespace IxteVio.Data
 			ISession session = Database.Configure().OpenSession();
 			IQuery itemNumberQuery = session.CreateQuery("select count(*) from InventoryItem i");
 			// Counts every row, deleted items included.
-			int count = (int)itemNumberQuery.UniqueResult();
+			int count = (int)(long)itemNumberQuery.UniqueResult();
 			session.Close();
 			return count;
 		}
@@ -475,7 +497,7 @@ namespace IxteVio.Data
 			IQuery countQuery = session.CreateQuery(countTemplate);
 			countQuery.SetParameter("number", n);
 			countQuery.SetParameter("name", nm);
-			count = (int)countQuery.UniqueResult();
+			count = (int)(long)countQuery.UniqueResult();
 
 			// get items
 			IQuery itemQuery = session.CreateQuery(itemTemplate);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using log4net;
 using NHibernate;
-using NHibernate.Expression;
 using NHibernate.Cfg;
 
 namespace IxteVio.Data
@@ -44,6 +43,12 @@ namespace IxteVio.Data
 
 		public bool IsDeleted {
 			get { return deleted; }
+		}
+
+		// The mapped name of the deleted flag, as the queries' x.Deleted names it.
+		protected bool Deleted {
+			get { return deleted; }
+			set { deleted = value; }
 		}
 
 		public bool IsNew {
@@ -183,6 +188,7 @@ namespace IxteVio.Data
 			session.SaveOrUpdate(this);
 			transaction.Commit();
 			session.Close();
+			InventoryItem.Load(inventoryItemId).Save();
 		}
 
 		/// <summary>
@@ -197,6 +203,7 @@ namespace IxteVio.Data
 			session.SaveOrUpdate(this);
 			transaction.Commit();
 			session.Close();
+			InventoryItem.Load(inventoryItemId).Save();
 		}
 
 		/// <summary>
@@ -247,7 +254,7 @@ namespace IxteVio.Data
 				countq.SetParameter("auction", auctionNumber);
 			}
 			// count is the total number of matches from the count query.
-			count = (int)countq.UniqueResult();
+			count = (int)(long)countq.UniqueResult();
 
 			// Only ids are selected and each sale is loaded separately through Load so item fields
 			// get filled in.

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using QSS.Components.Windows.Forms;
 
 using IxteVio.Data;
 

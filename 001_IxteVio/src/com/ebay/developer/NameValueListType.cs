@@ -1,0 +1,17 @@
+ using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using System.Diagnostics;
+
+namespace IxteVio.com.ebay.developer {
+
+    /// <remarks/>
+    [GeneratedCodeAttribute("System.Xml", "2.0.50727.4927")]
+    [DesignerCategoryAttribute("code")]
+    [DebuggerStepThroughAttribute()]
+    [XmlTypeAttribute(Namespace="urn:ebay:apis:eBLBaseComponents")]
+    [Serializable()]
+    public class NameValueListType {
+    }
+}
