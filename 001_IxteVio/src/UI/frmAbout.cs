@@ -87,7 +87,7 @@ namespace IxteVio.UI
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "frmAbout";
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "About IxteVio";
 			this.ResumeLayout(false);
 		}

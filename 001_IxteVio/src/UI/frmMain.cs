@@ -999,6 +999,7 @@ public class frmMain : Form
                 Size s = new(p.w, p.h);
                 Size = s;
                 Point l = new(p.x, p.y);
+                StartPosition = FormStartPosition.Manual;
                 Location = l;
             }
         }

@@ -110,7 +110,7 @@ namespace IxteVio.UI
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "frmShortcut";
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Shortcut";
 			this.ResumeLayout(false);
 			this.PerformLayout();
