@@ -16,6 +16,14 @@ namespace IxteVio.Tests
 		}
 
 		[Fact]
+		public void TheProgramLogsThroughItsConfiguredRepositoryAfterNHibernateStarts()
+		{
+			Database.Configure();
+			BLL.Utility.LogMessage(typeof(Database), BLL.LogMessageSeverity.Info, null, "started");
+			Assert.True(log4net.LogManager.GetRepository(typeof(Database).Assembly).Configured);
+		}
+
+		[Fact]
 		public void FirstConfigureMakesSchemaShortcutsOnceAndSettingsRow()
 		{
 			Database.Configure();

@@ -40,6 +40,11 @@ namespace IxteVio.Tests
 		{
 			InventoryItem item = Item(Tag(), "Lot of three", 3);
 			Assert.Equal(new[] { 3, 0, 3 }, Counts(item));
+			item.Description = new string('d', 5000);
+			item.Notes = new string('n', 5000);
+			item.Save();
+			InventoryItem stored = InventoryItem.Load(item.Id);
+			Assert.Equal((item.Description, item.Notes), (stored.Description, stored.Notes));
 
 			Sale open = Sale(item, SaleStatus.Open);
 			Assert.Equal(new[] { 3, 1, 2 }, Counts(item));
@@ -75,8 +80,8 @@ namespace IxteVio.Tests
 			InventoryItem vase = Item("V" + tag, "Vase", 1);
 			Sale paid = Sale(lamp, SaleStatus.Paid, 1, tag + "-1", new DateTime(1999, 3, 10), buyer.Id);
 			Sale open = Sale(lamp, SaleStatus.Open, 1, tag + "-2", new DateTime(1999, 3, 20));
-			Sale(vase, SaleStatus.Paid, 1, tag + "-3", new DateTime(1999, 4, 5));
 			DateTime march = new DateTime(1999, 3, 1), april = new DateTime(1999, 4, 1), may = new DateTime(1999, 5, 1);
+			Sale(vase, SaleStatus.Paid, 1, tag + "-3", april);
 
 			ArrayList list = Data.Sale.Search(march, april, SaleStatus._Any_Status, "", out int count);
 			Assert.Equal(new[] { paid.Id, open.Id }, list.Cast<Sale>().Select(s => s.Id));
@@ -85,6 +90,7 @@ namespace IxteVio.Tests
 			Assert.Equal(open.Id, ((Sale)Assert.Single(Data.Sale.Search(march, may, SaleStatus._Any_Status, tag + "-2", out count))).Id);
 			Assert.Equal(new[] { 2, 1, 3, 0 }, new[] { "L" + tag, "V" + tag, "", "none" + tag }
 				.Select(n => Data.Sale.SalesByDate(march, may, n).Count));
+			Assert.Equal(2, Data.Sale.SalesByDate(march, april, "").Count);
 
 			Sale loaded = Data.Sale.Load(paid.Id);
 			Assert.Equal("L" + tag, loaded.ItemNumber);
@@ -105,8 +111,10 @@ namespace IxteVio.Tests
 			AccountTransaction fee = Transaction(new DateTime(1998, 1, 6), -2, "Fee", "Fees", "T" + tag, bank.Id);
 			Transaction(new DateTime(1998, 1, 7), 5, "Other", "Sale", "O" + tag);
 			DateTime from = new DateTime(1998, 1, 1), to = new DateTime(1998, 2, 1);
+			Transaction(to, 1, "Next month", "Sale", "O" + tag);
 
 			Assert.Equal(3, AccountTransaction.Search(from, to, Guid.Empty, "", 0, out int count).Count);
+			Assert.Equal(3, AccountTransaction.SearchByCategory(from, to).Count);
 			Assert.Equal(new[] { paid.Id, fee.Id }, AccountTransaction.Search(from, to, bank.Id, "", 0, out count)
 				.Cast<AccountTransaction>().Select(t => t.Id));
 			Assert.Single(AccountTransaction.Search(from, to, Guid.Empty, "T" + tag, 1, out count));

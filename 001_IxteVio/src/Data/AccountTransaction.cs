@@ -205,7 +205,7 @@ namespace IxteVio.Data {
 			ISession session = Database.Configure().OpenSession();
 			string query = @"from AccountTransaction t 
                 where t.TransactionDate >= :beginning and 
-                t.TransactionDate <= :ending and
+                t.TransactionDate < :ending and
 				t.Deleted = 0";
 			// The account and auction number filters are added only when given; an empty Guid or
 			// an empty string means "any". A null number throws here.
@@ -246,7 +246,7 @@ namespace IxteVio.Data {
 			IQuery q = session.CreateQuery(@"select t.Id
                     from AccountTransaction t 
                     where t.TransactionDate >= :beginning and 
-                    t.TransactionDate <= :ending and
+                    t.TransactionDate < :ending and
 				    t.Deleted = 0
                     order by t.Type, t.TransactionDate");
 			q.SetParameter("beginning", beginning);

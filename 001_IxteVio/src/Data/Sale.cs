@@ -235,7 +235,7 @@ namespace IxteVio.Data
 
 			string criteria = @"from Sale s 
                 where s.DateSold >= :beginning and 
-                s.DateSold <= :ending and
+                s.DateSold < :ending and
 				s.Deleted = 0 ";
 			if (status != SaleStatus._Any_Status) {
 				criteria += "and s.Status = :status ";
@@ -341,7 +341,7 @@ namespace IxteVio.Data
 
 			string criteria = @"select s.Id from Sale s 
 				where s.DateSold >= :beginning and 
-                s.DateSold <= :ending and
+                s.DateSold < :ending and
 				s.Deleted = 0";
 			if (item != null) {
 				criteria += " and s.InventoryItemId = :itemId";

@@ -8,5 +8,8 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyVersion("1.4.0.0")]
 [assembly: AssemblyFileVersion("1.4.0.0")]
 [assembly: InternalsVisibleTo("IxteVio.Tests")]
-// log4net reads the log4net section of the configuration file on first use.
+// log4net reads the log4net section of the configuration file on first use. The program's own
+// repository is made, and so configured, when it first logs; the default one may already have been
+// made unconfigured by NHibernate.
+[assembly: log4net.Config.Repository("IxteVio")]
 [assembly: log4net.Config.XmlConfigurator(Watch = false)]

@@ -157,6 +157,7 @@ namespace IxteVio.UI
 			this.dpEnding.Size = new System.Drawing.Size(94, 20);
 			this.dpEnding.TabIndex = 1;
 			this.dpEnding.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dpEnding_KeyDown);
+			this.dpEnding.ValueChanged += new System.EventHandler(this.dpEnding_ValueChanged);
 			// 
 			// label4
 			// 
@@ -175,6 +176,7 @@ namespace IxteVio.UI
 			this.dpBeginning.Size = new System.Drawing.Size(94, 20);
 			this.dpBeginning.TabIndex = 0;
 			this.dpBeginning.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dpBeginning_KeyDown);
+			this.dpBeginning.ValueChanged += new System.EventHandler(this.dpBeginning_ValueChanged);
 			// 
 			// label5
 			// 
@@ -414,7 +416,9 @@ namespace IxteVio.UI
             {
                 return;
             }
-            DateTime now = DateTime.Now;
+            // Whole days: a picker set again to the date it holds raises no ValueChanged, so applying
+            // a preset ends instead of resetting the combo and applying itself again.
+            DateTime now = DateTime.Today;
             int month = now.Month;
             int year = now.Year;
             DateTime monthStart = new DateTime(year, month, 1);
@@ -449,8 +453,7 @@ namespace IxteVio.UI
             }
             else if (cbPeriod.SelectedValue.Equals(ReportPeriod.Last_4_Weeks))
             {
-                // Twenty-eight days back from the current time, e.g. 3/29 10:00 gives 3/1 10:00;
-                // Search drops the time part.
+                // Twenty-eight days back from today, e.g. 3/29 gives 3/1.
                 dpBeginning.Value = now.Subtract(new TimeSpan(28, 0, 0, 0));
                 dpEnding.Value = now;
                 cbPeriod.SelectedValue = ReportPeriod.Last_4_Weeks;

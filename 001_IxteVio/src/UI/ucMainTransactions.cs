@@ -118,7 +118,7 @@ namespace IxteVio.UI
             DateTime beginning = dpBeginning.Value.Date;
             // The end date is pushed to midnight of the following day so the whole chosen ending
             // day is included, e.g. an ending of 3/31 searches up to but not including 4/1 00:00;
-            // the search presumably treats the upper bound as exclusive.
+            // the search treats the upper bound as exclusive.
             DateTime ending = dpEnding.Value.Date.AddDays(1);
 
             totalCount = 0;
@@ -283,7 +283,9 @@ namespace IxteVio.UI
                 return;
             }
 
-            DateTime now = DateTime.Now;
+            // Whole days: a picker set again to the date it holds raises no ValueChanged, so applying
+            // a preset ends instead of resetting the combo and applying itself again.
+            DateTime now = DateTime.Today;
             int month = now.Month;
             int year = now.Year;
             DateTime currentMonth = new DateTime(year, month, 1);
@@ -322,8 +324,7 @@ namespace IxteVio.UI
             }
             else if (cbPeriod.SelectedValue.Equals(ReportPeriod.Last_4_Weeks))
             {
-                // Twenty-eight days back from now, keeping the time of day; Search and the export
-                // drop the time with .Date, so the range starts at midnight of that day.
+                // Twenty-eight days back from today.
                 dpBeginning.Value = now.Subtract(new TimeSpan(28, 0, 0, 0));
                 dpEnding.Value = now;
 
@@ -696,6 +697,7 @@ namespace IxteVio.UI
 			this.dpEnding.Size = new System.Drawing.Size(94, 20);
 			this.dpEnding.TabIndex = 1;
 			this.dpEnding.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dpEnding_KeyDown);
+			this.dpEnding.ValueChanged += new System.EventHandler(this.dpEnding_ValueChanged);
 			// 
 			// label4
 			// 
@@ -714,6 +716,7 @@ namespace IxteVio.UI
 			this.dpBeginning.Size = new System.Drawing.Size(94, 20);
 			this.dpBeginning.TabIndex = 0;
 			this.dpBeginning.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dpBeginning_KeyDown);
+			this.dpBeginning.ValueChanged += new System.EventHandler(this.dpBeginning_ValueChanged);
 			// 
 			// label5
 			// 

@@ -123,14 +123,16 @@ namespace IxteVio.UI
 		/// <summary>
 		/// Custom_Dates leaves the pickers as the user set them. The presets derive both dates from
 		/// today: on 15 March, Last_Month gives 1 to 28 February (29 in a leap year), and
-		/// Last_4_Weeks starts 28 days earlier at the current time of day.
+		/// Last_4_Weeks starts 28 days earlier. The dates are whole days: a picker set again to the
+		/// date it holds raises no ValueChanged, so applying a preset ends instead of resetting the
+		/// combo and applying itself again.
 		/// </summary>
 		private void UpdatePeriod()
 		{
 			if(cbPeriod.SelectedValue == null) return;
 			if(cbPeriod.SelectedValue.Equals(ReportPeriod.Custom_Dates))
 				return;
-			DateTime now = DateTime.Now;
+			DateTime now = DateTime.Today;
 			int m = now.Month;
 			int y = now.Year;
 			DateTime begin = new DateTime(y, m, 1);
@@ -230,6 +232,7 @@ namespace IxteVio.UI
 			this.dpBeginning.Name = "dpBeginning";
 			this.dpBeginning.Size = new System.Drawing.Size(94, 20);
 			this.dpBeginning.TabIndex = 3;
+			this.dpBeginning.ValueChanged += new System.EventHandler(this.dpBeginning_ValueChanged);
 			// 
 			// dpEnding
 			// 
@@ -238,6 +241,7 @@ namespace IxteVio.UI
 			this.dpEnding.Name = "dpEnding";
 			this.dpEnding.Size = new System.Drawing.Size(94, 20);
 			this.dpEnding.TabIndex = 5;
+			this.dpEnding.ValueChanged += new System.EventHandler(this.dpEnding_ValueChanged);
 			// 
 			// label2
 			// 

@@ -175,6 +175,47 @@ namespace IxteVio.Tests.UI
 		}
 
 		[Fact]
+		public void PeriodBoxesFillPresetsAndTypedDatesMakeThemCustom()
+		{
+			Form host = new Form();
+			ucMainSales sales = new ucMainSales();
+			host.Controls.AddRange(new Control[] { new ucReportDates(), new ucMainTransactions(), sales });
+			host.Show();
+			DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), typed = new DateTime(2001, 2, 3);
+			foreach (Control view in host.Controls)
+			{
+				ComboBox period = Find<ComboBox>(view, "cbPeriod");
+				DateTimePicker beginning = Find<DateTimePicker>(view, "dpBeginning");
+				period.SelectedValue = ReportPeriod.Last_Month;
+				Assert.Equal((ReportPeriod.Last_Month, month.AddMonths(-1), month.AddDays(-1)),
+					((ReportPeriod)period.SelectedValue, beginning.Value, Find<DateTimePicker>(view, "dpEnding").Value));
+				period.SelectedValue = ReportPeriod.Month_to_Date;
+				Assert.Equal(ReportPeriod.Month_to_Date, period.SelectedValue);
+				beginning.Value = typed;
+				Assert.Equal(ReportPeriod.Custom_Dates, period.SelectedValue);
+			}
+			Folder Saved(ReportPeriod preset) => new Folder
+			{
+				ContentType = FolderContentType.Sales, SearchPeriod = preset, SearchBeginning = month, SearchEnding = month
+			};
+			Folder folder = Saved(ReportPeriod.Last_Month);
+			sales.LoadCriteria(folder);
+			Find<DateTimePicker>(sales, "dpBeginning").Value = typed;
+			sales.SaveCriteria();
+			sales.LoadCriteria(Saved(ReportPeriod.Last_Year));
+			sales.LoadCriteria(folder);
+			Assert.Equal((ReportPeriod.Custom_Dates, typed), (folder.SearchPeriod, Find<DateTimePicker>(sales, "dpBeginning").Value));
+			host.Close();
+		}
+
+		[Fact]
+		public void TheHelpFileShipsBesideTheProgram()
+		{
+			string help = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "help", "ixtevio.chm");
+			Assert.Equal("ITSF", System.Text.Encoding.ASCII.GetString(System.IO.File.ReadAllBytes(help), 0, 4));
+		}
+
+		[Fact]
 		public void ExceptionBoxShowsTheDetailsAndAbortAnswersAbort()
 		{
 			Exception ex = new InvalidOperationException("boom");
