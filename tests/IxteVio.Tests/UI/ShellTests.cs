@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraNavBar;
 using IxteVio.Data;
@@ -211,8 +213,8 @@ namespace IxteVio.Tests.UI
 		[Fact]
 		public void TheHelpFileShipsBesideTheProgram()
 		{
-			string help = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "help", "ixtevio.chm");
-			Assert.Equal("ITSF", System.Text.Encoding.ASCII.GetString(System.IO.File.ReadAllBytes(help), 0, 4));
+			string help = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "help", "ixtevio.chm");
+			Assert.Equal("ITSF", Encoding.ASCII.GetString(File.ReadAllBytes(help), 0, 4));
 		}
 
 		[Fact]
