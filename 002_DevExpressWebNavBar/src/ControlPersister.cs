@@ -30,8 +30,10 @@ namespace DevExpress.Web.NavBar {
 				XmlNode node = doc.DocumentElement;
 				// The ID attribute is removed from the caller's document itself, so ID is never
 				// assigned from markup.
-				node.Attributes.RemoveNamedItem("ID");
-				if(node != null) ParseProperty(obj, node);
+				if(node != null) {
+					node.Attributes.RemoveNamedItem("ID");
+					ParseProperty(obj, node);
+				}
 			}
 		}
 		/// <summary>

@@ -66,6 +66,11 @@ namespace DevExpress.Web.NavBar {
 			bar.DoAutoCollapse();
 			bar.InvalidateChildControls();
 		}
+		protected override void OnClear() {
+			base.OnClear();
+			foreach(Group group in this)
+				group.SetOwner(null);
+		}
 		protected override void OnClearComplete() {
 			base.OnClearComplete ();
 			bar.DoAutoCollapse();

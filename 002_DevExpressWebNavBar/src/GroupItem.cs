@@ -208,6 +208,7 @@ namespace DevExpress.Web.NavBar {
 		/// Appends a spacer row and then the item row to the table; hidden items add neither.
 		/// </summary>
 		internal void AddControls(HtmlTable baseTable, NavBar bar, Group group) {
+			itemRow = null;
 			if(!Visible) return;
 			HtmlTableRow spacer = Group.CreateSpaceRow(bar.SeparatorWidth);
 			baseTable.Rows.Add(spacer);

@@ -29,6 +29,7 @@ namespace DevExpress.Web.NavBar
 		#region static
 		internal const string DefaultClientProc = "function (sender, element) {}";
 		internal const string DesignDllName = "DevExpress.Web.NavBar.v6.1.Design";
+		[ThreadStatic]
 		internal static string DummyImageSrc = "1x1.gif";
 		internal const string DefaultImagesPath = "";
 		internal const string DefaultFilesPath = "";
@@ -543,7 +544,8 @@ namespace DevExpress.Web.NavBar
 		protected void CreateControlHierarchy(bool recreate) {
 			if(controlsCreated) return;
 			GroupControls.Clear();
-			// The image URL is stored in a static field, so it is shared by every NavBar instance.
+			// The image URL is stored in a thread-static field, so it is shared by every NavBar
+			// instance that builds its controls on this thread.
 			SetDummyImageSrc(this);
 			if(recreate)
 				Controls.Clear();
@@ -603,7 +605,7 @@ namespace DevExpress.Web.NavBar
 				Page.ClientScript.RegisterClientScriptBlock(typeof(NavBar), barScriptKey, code);
 				}
 			}else if(!Page.ClientScript.IsClientScriptBlockRegistered(barScriptKey)) {
-				string link = String.Format(linkFormat, Path.Combine(ScriptFilesPath, "NavBar.css"));
+				string link = String.Format(linkFormat, GetScriptPath("NavBar.css"));
 				Page.ClientScript.RegisterClientScriptBlock(this.GetType(), barScriptKey, link);
 			}
 			if(!LicenseHelper.CheckLicense())

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Drawing;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using DevExpress.Web.NavBar;
@@ -50,6 +52,12 @@ namespace NavBar.Tests {
 				group.VisibleIndex = -1;
 		}
 	}
+	public class OperaPage: BarPage {
+		protected override void OnPreInit(EventArgs e) {
+			Request.Browser = new HttpBrowserCapabilities { Capabilities = new Hashtable { { "browser", "Opera" }, { "majorver", "6" } } };
+			base.OnPreInit(e);
+		}
+	}
 	class Template: ITemplate {
 		readonly string prefix;
 		public Template(string prefix) { this.prefix = prefix; }
@@ -85,6 +93,12 @@ namespace NavBar.Tests {
 			Assert.DoesNotContain("bar_", html);
 			Assert.DoesNotContain("AppendBar", html);
 			Assert.DoesNotContain("TRIAL", html);
+		}
+		[Fact]
+		public void OlderBrowserGetsOnlyTheStylesheetFromTheLibrary() {
+			string html = Host.Get<OperaPage>();
+			Assert.Contains("<link rel='stylesheet' type='text/css' href='/WebResource.axd?", html);
+			Assert.DoesNotContain("NavBar.js", html);
 		}
 		[Fact]
 		public void UnlicensedPageShowsTrialNotice() {

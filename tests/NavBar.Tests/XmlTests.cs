@@ -61,7 +61,7 @@ namespace NavBar.Tests {
 		[Fact]
 		public void ReadXmlOfHandMadeFile() {
 			string file = TempFile(
-				"<NavBar ID=\"other\" AutoCollapse=\"False\" HeaderStyle-CollapsedBackColor=\"Red\" Unknown=\"1\">" +
+				"<NavBar ID=\"other\" AutoCollapse=\"False\" HeaderStyle-CollapsedBackColor=\"Red\" Unknown=\"1\" Nothing-Bold=\"True\">" +
 				"<DefaultItemImage>d.gif</DefaultItemImage>" +
 				"<HeaderStyle RightCollapsedImage=\"rc.gif\" />" +
 				"<Groups><Group Text=\"Mail\"><Items><GroupItem Text=\"Inbox\" Target=\"_blank\" /><GroupItem Text=\"Sent\" /></Items></Group>" +

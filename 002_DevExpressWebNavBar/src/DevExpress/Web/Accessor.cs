@@ -41,11 +41,15 @@ namespace DevExpress.Web {
 		static PropertyDescriptorCollection GetProperties(object obj) {
 			return TypeDescriptor.GetProperties(obj);
 		}
+		/// <summary>
+		/// Returns null when obj is null or has no property of that name.
+		/// </summary>
 		public static PropertyDescriptor GetProperty(object obj, string name) {
-			return GetProperties(obj)[name];
+			return obj == null ? null : GetProperties(obj)[name];
 		}
 		public static object GetPropertyValue(object obj, string name) {
-			return GetProperty(obj, name).GetValue(obj);
+			PropertyDescriptor descriptor = GetProperty(obj, name);
+			return descriptor == null ? null : descriptor.GetValue(obj);
 		}
 		public static void SetPropertyString(object obj, string name, string value) {
 			PropertyDescriptor descriptor = GetProperty(obj, name);
