@@ -213,8 +213,8 @@ namespace IxteVio.BLL
 		}
 		
 		/// <summary>
-		/// The output is written as UTF-8 with indentation; if the transform throws, the writer is
-		/// not closed.
+		/// The output is written as UTF-8 with indentation; the writer is closed even if the
+		/// transform throws.
 		/// </summary>
 		public void Transform(string infile, string stylesheet, string outfile)
 		{
@@ -224,9 +224,15 @@ namespace IxteVio.BLL
 			XPathDocument doc = new XPathDocument(infile);
 			XmlTextWriter writer = new XmlTextWriter(
 				outfile, System.Text.Encoding.UTF8);
-			writer.Formatting = System.Xml.Formatting.Indented;
-			xslt.Transform(doc, null, writer, null);
-			writer.Close();
+			try
+			{
+				writer.Formatting = System.Xml.Formatting.Indented;
+				xslt.Transform(doc, null, writer, null);
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 		
 		/// <summary>
@@ -399,9 +405,9 @@ namespace IxteVio.BLL
 			{
 				Utility.LogMessage(GetType(), LogMessageSeverity.ErrorWithNotify, ex,
 					"There was a problem generating the listing.");
+				// The output file may hold an earlier item's listing, so the description stays empty.
+				return description;
 			}
-			// If the transform failed, this reads whatever the output file holds from an earlier
-			// run, or throws if it does not exist.
 			using (StreamReader reader = new StreamReader(outhtmlfile))
 			{
 				description = reader.ReadToEnd();

@@ -283,14 +283,27 @@ namespace IxteVio.BLL
 			readerSettings.DtdProcessing = DtdProcessing.Ignore;
 			readerSettings.XmlResolver = null;
 			XmlReader reader = XmlReader.Create(infile, readerSettings);
-			XPathDocument xpathdoc = new XPathDocument(reader);
-			reader.Close();
+			XPathDocument xpathdoc;
+			try
+			{
+				xpathdoc = new XPathDocument(reader);
+			}
+			finally
+			{
+				reader.Close();
+			}
 
 			// Transform the file.
 			XmlTextWriter writer = new XmlTextWriter(outfile, System.Text.Encoding.UTF8);
-			writer.Formatting = Formatting.Indented;
-			xslt.Transform(xpathdoc, null, writer, null);
-			writer.Close();
+			try
+			{
+				writer.Formatting = Formatting.Indented;
+				xslt.Transform(xpathdoc, null, writer, null);
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 	}
 

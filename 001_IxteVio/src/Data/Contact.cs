@@ -232,8 +232,7 @@ namespace IxteVio.Data
 
         #region Methods
         /// <summary>
-        /// Every field begins empty rather than null, which FormatCityState relies on when it reads
-        /// Length.
+        /// Every field begins empty rather than null.
         /// </summary>
         public Contact()
         {
@@ -373,7 +372,7 @@ namespace IxteVio.Data
 		/// </summary>
 		public string FormatCityState()
 		{
-			string s = city;
+			string s = city == null ? "" : city;
 			if (s.Length > 0)
 				s += ", ";
 			s += state;

@@ -32,12 +32,12 @@ namespace IxteVio.Data
 		}
 
 		/// <summary>
-		/// The override applies only to the first call; later calls return the existing factory
+		/// The override applies only until a call has built the factory; later calls return it
 		/// whatever path they pass.
 		/// </summary>
 		public static ISessionFactory Configure(string dataPathOverride)
 		{
-			if (database == null)
+			if (factory == null)
 			{
 				string dataPath = Utility.GetDataPath();
 				if (dataPathOverride != null) 
@@ -206,13 +206,17 @@ namespace IxteVio.Data
 			ISession s = factory.OpenSession();
 			IQuery q;
 			
-			// This alter has no guard, so if a later step fails and the upgrade is retried it will
-			// fail here on the existing columns.
+			// The alter is allowed to fail, so a retry after a later step failed gets past the
+			// columns it added.
 			string sql = @"alter table Settings add 
                 Splash bit, CheckForUpdates bit, DownloadWarning bit
                 ";
-			q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
-			q.UniqueResult();
+			try
+			{
+				q = s.CreateSQLQuery(sql).AddEntity("InventoryItem", typeof(InventoryItem));
+				q.UniqueResult();
+			}
+			catch {}
 			
 			sql = @"update Settings s
                 set s.Splash = 1, s.CheckForUpdates = 1, s.DownloadWarning = 1

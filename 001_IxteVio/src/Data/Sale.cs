@@ -335,6 +335,7 @@ namespace IxteVio.Data
 				if (items.Count > 0) {
 					item = (InventoryItem)items[0];
 				} else {
+					session.Close();
 					return list;
 				}
 			}

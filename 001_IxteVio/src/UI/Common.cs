@@ -29,12 +29,13 @@ namespace IxteVio.UI
 			try
 			{
 				// Parsed with the current culture's currency rules, so "$1,234.50" gives 1234.50
-				// in a US culture. Text that does not parse becomes 0 instead of failing.
+				// in a US culture. Text that does not parse throws, so a binding leaves the
+				// amount as it was.
 				cevent.Value = decimal.Parse(cevent.Value.ToString(), System.Globalization.NumberStyles.Currency, null);
 			}
 			catch(Exception)
 			{
-				cevent.Value = 0;
+				throw;
 			}
 		}
 

@@ -24,6 +24,10 @@ namespace IxteVio.UI {
 			Pen pDark = new Pen(bDark, 1);
 			e.Graphics.DrawLine(pDark, 0, 0, this.Width, 0);
 			e.Graphics.DrawLine(pLight, 0, 1, this.Width, 1);
+			pLight.Dispose();
+			pDark.Dispose();
+			bLight.Dispose();
+			bDark.Dispose();
 		}
 
 		protected override void OnResize(EventArgs e) {
@@ -41,7 +45,7 @@ namespace IxteVio.UI {
 		
 		private Color _darkColor = SystemColors.ControlDark;
 		[Category("Appearance")]
-		private Color DarkColor {
+		public Color DarkColor {
 			get { return _darkColor; }
 			// Repaint at once so a colour change is visible without waiting for another paint.
 			set { _darkColor = value; this.Refresh(); }
@@ -49,7 +53,7 @@ namespace IxteVio.UI {
 
 		private Color _lightColor = SystemColors.ControlLightLight;
 		[Category("Appearance")]
-		private Color LightColor {
+		public Color LightColor {
 			get { return _lightColor; }
 			set { _lightColor = value; this.Refresh(); }
 		}

@@ -89,6 +89,9 @@ namespace IxteVio.UI
 			thread = new Thread(new ThreadStart(ShowForm)); 
 			thread.IsBackground = true;
 			thread.Start();
+			// Wait for the form, so a CloseForm that follows at once finds it and fades it out.
+			while (splash == null)
+				Thread.Sleep(10);
 		}
 		public static frmSplash SplashForm
 		{

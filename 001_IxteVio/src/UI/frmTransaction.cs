@@ -191,7 +191,16 @@ namespace IxteVio.UI
 			}
 			cbPayee_Changed(sender, e);
 			ConvertEventArgs amount = new ConvertEventArgs(txtAmount.Text, typeof(decimal));
-			Common.CurrencyStringToDecimal(this, amount);
+			try
+			{
+				Common.CurrencyStringToDecimal(this, amount);
+			}
+			catch (Exception)
+			{
+				MessageBox.Show(this, "Please enter an amount.", "Transaction");
+				txtAmount.Focus();
+				return;
+			}
 
 			tran.AccountId = account.Id;
 			tran.AccountName = account.Name;

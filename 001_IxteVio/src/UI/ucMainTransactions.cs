@@ -159,7 +159,7 @@ namespace IxteVio.UI
                     }
                     else
                     {
-                        EditSelected();
+                        EditSelected(item);
                         // Returning here stops the loop, so after the editor opens once no further
                         // selected items are handled.
                         return;
@@ -168,11 +168,18 @@ namespace IxteVio.UI
             }
         }
        
-        public void EditSelected()
+        /// <summary>
+        /// Edits the given row, or the first selected one when none is given.
+        /// </summary>
+        public void EditSelected(ListViewItem item = null)
         {
-            if (listView1.SelectedItems.Count > 0 && listView1.SelectedItems[0].Tag != null)
+            if (item == null && listView1.SelectedItems.Count > 0)
             {
-                AccountTransaction tran = (AccountTransaction) listView1.SelectedItems[0].Tag;
+                item = listView1.SelectedItems[0];
+            }
+            if (item != null && item.Tag != null)
+            {
+                AccountTransaction tran = (AccountTransaction) item.Tag;
 
                 frmTransaction f = new frmTransaction(tran);
 

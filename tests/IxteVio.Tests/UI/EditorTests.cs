@@ -133,7 +133,7 @@ namespace IxteVio.Tests.UI
 		}
 
 		[Fact]
-		public void TransactionDialogRefusesAnEmptyPayeeAndFillsAMemorizedOne()
+		public void TransactionDialogRefusesAnEmptyPayeeOrABadAmountAndFillsAMemorizedOne()
 		{
 			Account account = NewAccount("UiDialog");
 			new AccountTransaction { AccountId = account.Id, Description = "Shipper Co", AuctionNumber = "A-DLG", Type = "Shipping", Amount = -7.25m }.Save();
@@ -145,6 +145,11 @@ namespace IxteVio.Tests.UI
 				Assert.Equal(new[] { "Transaction" }, Dismissing(() => Find<Button>(f, "btnOK").PerformClick()));
 				Assert.NotEqual(DialogResult.OK, f.DialogResult);
 				Assert.True(tran.IsNew && tran.Description == "" && tran.AccountId == Guid.Empty);
+
+				Find<ComboBox>(f, "cbPayee").Text = "UiNobody";
+				Find<TextBox>(f, "txtAmount").Text = "lots";
+				Assert.Equal(new[] { "Transaction" }, Dismissing(() => Find<Button>(f, "btnOK").PerformClick()));
+				Assert.NotEqual(DialogResult.OK, f.DialogResult);
 
 				Find<ComboBox>(f, "cbPayee").Text = "shipper co";
 				Find<Button>(f, "btnOK").PerformClick();
@@ -186,7 +191,7 @@ namespace IxteVio.Tests.UI
 		}
 
 		[Fact]
-		public void NewItemGetsTheNextNumberItsPicturesAreFoundByExportAndItMakesASale()
+		public void NewItemGetsTheNextNumberItsPicturesAreFoundByExportItMakesASaleAndBadMoneyTextKeepsItsCost()
 		{
 			InventoryItem item = new InventoryItem();
 			string png = Path.Combine(Path.GetTempPath(), "ui-test-picture.png");
@@ -218,6 +223,13 @@ namespace IxteVio.Tests.UI
 				frmSale sale = Application.OpenForms.OfType<frmSale>().Single();
 				Find<TextBox>(sale, "txtAuction").Text = "A-ITEM-1";
 				Find<Button>(sale, "btnSave").PerformClick();
+
+				TextBox cost = Find<TextBox>(f, "txtCost");
+				cost.Text = "12.50";
+				f.ValidateChildren();
+				cost.Text = "twelve";
+				f.ValidateChildren();
+				Assert.Equal(12.50m, item.Cost);
 			}
 			Sale stored = (Sale)Assert.Single(Sale.InventorySales(item));
 			Assert.Equal(("A-ITEM-1", SaleStatus.Open, 1), (stored.AuctionNumber, stored.Status, stored.Quantity));

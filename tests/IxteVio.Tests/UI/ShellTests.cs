@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraNavBar;
 using IxteVio.Data;
@@ -208,6 +209,16 @@ namespace IxteVio.Tests.UI
 			sales.LoadCriteria(folder);
 			Assert.Equal((ReportPeriod.Custom_Dates, typed), (folder.SearchPeriod, Find<DateTimePicker>(sales, "dpBeginning").Value));
 			host.Close();
+		}
+
+		[Fact]
+		public void SplashClosedRightAfterItOpensFadesOutAndCloses()
+		{
+			frmSplash.ShowSplashScreen();
+			frmSplash splash = frmSplash.SplashForm;
+			frmSplash.CloseForm();
+			Assert.NotNull(splash);
+			Assert.True(SpinWait.SpinUntil(() => splash.IsDisposed, 5000));
 		}
 
 		[Fact]
