@@ -26,7 +26,6 @@ namespace DevExpress.Web.NavBar {
 		}
 		public static void ParseObject(XmlDocument doc, object obj, string attrName, string attrValue) {
 			if(obj != null) {
-				string type = obj.GetType().FullName;
 				XmlNode node = doc.DocumentElement;
 				// The ID attribute is removed from the caller's document itself, so ID is never
 				// assigned from markup.
@@ -49,7 +48,7 @@ namespace DevExpress.Web.NavBar {
 					if(attr != null && attr.Value == attrValue) return node;
 				}
 			} else {
-				if(list.Count > 0) return(XmlNode)list[0];
+				if(list.Count > 0) return list[0];
 			}
 			return null;
 		}

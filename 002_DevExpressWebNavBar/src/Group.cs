@@ -266,10 +266,9 @@ namespace DevExpress.Web.NavBar {
 		}
 		protected internal string DefaultLeftImage {
 			get {
-				HeaderStyle style = bar.HeaderStyle;
 				if(!bar.IsExpanded(this))
-					return "leftCollapsed.gif";
-				return "leftExpanded.gif";
+					return HeaderStyle.DefaultLeftCollapsedImage;
+				return HeaderStyle.DefaultLeftExpandedImage;
 			}
 		}
 		protected internal string RightImage {
@@ -282,10 +281,9 @@ namespace DevExpress.Web.NavBar {
 		}
 		protected internal string DefaultRightImage {
 			get {
-				HeaderStyle style = bar.HeaderStyle;
 				if(!bar.IsExpanded(this))
-					return "rightCollapsed.gif";
-				return "rightExpanded.gif";
+					return HeaderStyle.DefaultRightCollapsedImage;
+				return HeaderStyle.DefaultRightExpandedImage;
 			}
 		}
 		#endregion
@@ -364,11 +362,11 @@ namespace DevExpress.Web.NavBar {
 			// In design time a selected group is wrapped in an inset-bordered table, and that
 			// outer table is what gets registered with the bar.
 			if(bar.DesignTime && selected) {
-				HtmlTable table1 = CreateTable(0, 0, -1);
-				outerControl = table1;
-				baseCell.Controls.Add(table1);
-				baseCell = AddCell(AddRow(table1));
-				NavBar.AddStyleAttributes(table1.Style, new string[,]{{"border", "2px inset #d3d3d3"}, 
+				HtmlTable insetTable = CreateTable(0, 0, -1);
+				outerControl = insetTable;
+				baseCell.Controls.Add(insetTable);
+				baseCell = AddCell(AddRow(insetTable));
+				NavBar.AddStyleAttributes(insetTable.Style, new string[,]{{"border", "2px inset #d3d3d3"}, 
 					 {"padding-left", "1px"}, {"padding-right", "1px"}});
 			}			
 			HtmlTable table = CreateDefaultTable();
@@ -484,7 +482,7 @@ namespace DevExpress.Web.NavBar {
 			cell.Align = "right";
 			cell.VAlign = "top";
 			bar.SetControlStyle(cell, HeadCss);
-			HtmlControl rightImage = GetRigtImageControl();
+			HtmlControl rightImage = GetRightImageControl();
 			cell.Controls.Add(rightImage);
 			cell = AddCell(row);
 			bar.SetControlStyle(cell, HeadCss);
@@ -508,7 +506,7 @@ namespace DevExpress.Web.NavBar {
 			return string.Format("StartDrag(event,'{0}','{1}');return false",
 				bar.RenderID, GetClientID());
 		}
-		private HtmlControl GetRigtImageControl() {
+		private HtmlControl GetRightImageControl() {
 			HtmlImage img = new HtmlImage();
 			SetControlID(img, "RightImage");
 			img.Src = bar.GetImagePath(RightImage, DefaultRightImage);
@@ -626,8 +624,7 @@ namespace DevExpress.Web.NavBar {
 			((IStateManager)stateBag).LoadViewState(savedState);
 		}
 		object IStateManager.SaveViewState() {
-            object savedState = ((IStateManager)stateBag).SaveViewState();
-            return savedState;
+            return ((IStateManager)stateBag).SaveViewState();
         }
 		void IStateManager.TrackViewState() {
 			((IStateManager)stateBag).TrackViewState();

@@ -96,8 +96,8 @@ namespace DevExpress.Web.NavBar {
 				string clientID = array[i, 0];
 				Group group = GetGroupByClientID(clientID);
 				group.VisibleIndex = i;
-				clientID = array[i, 1].ToLower();
-				group.Expanded = clientID.IndexOf("close") < 0;
+				string state = array[i, 1].ToLower();
+				group.Expanded = state.IndexOf("close") < 0;
 			}
 		}
 		/// <summary>

@@ -174,8 +174,7 @@ namespace DevExpress.Web.NavBar {
 			((IStateManager)ViewState).LoadViewState(savedState);
 		}
 		object IStateManager.SaveViewState() {
-			object obj = ((IStateManager)ViewState).SaveViewState();
-			return obj;
+			return ((IStateManager)ViewState).SaveViewState();
 		}
 		void IStateManager.TrackViewState() {
 			((IStateManager)ViewState).TrackViewState();
@@ -258,7 +257,7 @@ namespace DevExpress.Web.NavBar {
 				bar.SetControlStyle(cell, "clsItemText");
 			}
 			// Raised after the row is fully built, so handlers can see and change its content.
-			bar.DoMenuItemCreated(new ItemRowEventArgs(itemRow));
+			bar.DoItemRowCreated(new ItemRowEventArgs(itemRow));
 		}
 		/// <summary>
 		/// Falls back to the bar-wide default image when the item sets none.

@@ -365,7 +365,7 @@ namespace DevExpress.Web.NavBar
 			add {	Events.AddHandler(GroupItemClickEvent, value);	}
 			remove{	Events.RemoveHandler(GroupItemClickEvent, value);	}
 		}
-		internal void DoMenuItemCreated(ItemRowEventArgs e) {
+		internal void DoItemRowCreated(ItemRowEventArgs e) {
 			ItemRowEventHandler handler = (ItemRowEventHandler)Events[ItemRowCreatedEvent];
 			if(handler != null)
 				handler(this, e);
@@ -413,8 +413,7 @@ namespace DevExpress.Web.NavBar
 			return false;
 		}
 		bool ExistsEvent(object key) {
-			Delegate handler = Events[key];
-			return handler != null;
+			return Events[key] != null;
 		}
 		#endregion
 		GroupCollection groups;
@@ -439,10 +438,10 @@ namespace DevExpress.Web.NavBar
 			CreateControlHierarchy(true);
 		}
 		public void WriteXML(string fileName) {
-			System.IO.StreamWriter Stream = new System.IO.StreamWriter(fileName);
-			XmlSerialize(Stream);
-			Stream.Flush();
-			Stream.Close();
+			System.IO.StreamWriter writer = new System.IO.StreamWriter(fileName);
+			XmlSerialize(writer);
+			writer.Flush();
+			writer.Close();
 		}
 		/// <summary>
 		/// Keeps the current ID, because deserializing resets the object and reads the ID from the
@@ -549,7 +548,7 @@ namespace DevExpress.Web.NavBar
 			SetDummyImageSrc(this);
 			if(recreate)
 				Controls.Clear();
-			ArrayList visGroups = CreateVisCroupCollection();
+			ArrayList visGroups = CreateVisGroupCollection();
 			// Renumbers the visible groups 0..n-1 in sorted order, so gaps or duplicates in
 			// VisibleIndex are closed before rendering.
 			ValidateVisualIndex(visGroups);
@@ -650,7 +649,7 @@ namespace DevExpress.Web.NavBar
 		/// 0..n-1.
 		/// </summary>
 		string GetClientState() {
-			ArrayList visGroups = CreateVisCroupCollection();
+			ArrayList visGroups = CreateVisGroupCollection();
 			ValidateVisualIndex(visGroups);
 			string s = "";
 			foreach(Group group in visGroups) {
@@ -663,7 +662,7 @@ namespace DevExpress.Web.NavBar
 		/// Groups with a negative VisibleIndex are hidden and left out; the rest are sorted by
 		/// VisualGroupComparer.
 		/// </summary>
-		ArrayList CreateVisCroupCollection() {
+		ArrayList CreateVisGroupCollection() {
 			ArrayList list = new ArrayList();
 			foreach(Group group in groups)
 				if(group.VisibleIndex >= 0)
@@ -677,7 +676,7 @@ namespace DevExpress.Web.NavBar
 			}
 		}
 		internal void ValidateVisualIndex() {
-			ArrayList visGroups = CreateVisCroupCollection();
+			ArrayList visGroups = CreateVisGroupCollection();
 			ValidateVisualIndex(visGroups);
 		}
 		/// <summary>
@@ -686,15 +685,15 @@ namespace DevExpress.Web.NavBar
 		/// </summary>
 		internal void DoAutoCollapse() {
 			if(!AutoCollapse || Page == null) return;
-			Group els = null;
+			Group expandedGroup = null;
 			for(int i = 0; i < Groups.Count; i++) {
 				if(Groups[i].Expanded) {
-					els = Groups[i];
+					expandedGroup = Groups[i];
 					break;
 				}
 			}
-			if(els != null)	{
-				ChangeExpanding(els, true);				
+			if(expandedGroup != null)	{
+				ChangeExpanding(expandedGroup, true);				
 			}
 			else {
 				if(Groups.Count > 0) {
@@ -728,7 +727,7 @@ namespace DevExpress.Web.NavBar
 		/// invalidates the built tree.
 		/// </summary>
 		internal void ChangeVisualIndex(Group group, int index) {
-			ArrayList visGroups = CreateVisCroupCollection();
+			ArrayList visGroups = CreateVisGroupCollection();
 			if(visGroups.IndexOf(group) < 0)
 				InvalidateChildControls(); 
 			visGroups.Remove(group);
@@ -761,14 +760,14 @@ namespace DevExpress.Web.NavBar
 		/// Emits an assignment only when the resolved path differs from the bare default name.
 		/// </summary>
 		void AddImageScript(StringWriter sw, string scriptImageVarName, string imageName, string defaultImageName) {
-			if(GetImagePath(imageName, defaultImageName) != ""+defaultImageName)
+			if(GetImagePath(imageName, defaultImageName) != defaultImageName)
 				sw.WriteLine("bar." + scriptImageVarName + "='" + GetImagePath(imageName, defaultImageName) + "';");
 		}
 		void AddImagesScript(StringWriter sw) {
-			AddImageScript(sw, "leftExpandedImage", HeaderStyle.LeftExpandedImage, "leftExpanded.gif");
-			AddImageScript(sw, "leftCollapsedImage", HeaderStyle.LeftCollapsedImage, "leftCollapsed.gif");
-			AddImageScript(sw, "rightExpandedImage", HeaderStyle.RightExpandedImage, "rightExpanded.gif");
-			AddImageScript(sw, "rightCollapsedImage", HeaderStyle.RightCollapsedImage, "rightCollapsed.gif");
+			AddImageScript(sw, "leftExpandedImage", HeaderStyle.LeftExpandedImage, HeaderStyle.DefaultLeftExpandedImage);
+			AddImageScript(sw, "leftCollapsedImage", HeaderStyle.LeftCollapsedImage, HeaderStyle.DefaultLeftCollapsedImage);
+			AddImageScript(sw, "rightExpandedImage", HeaderStyle.RightExpandedImage, HeaderStyle.DefaultRightExpandedImage);
+			AddImageScript(sw, "rightCollapsedImage", HeaderStyle.RightCollapsedImage, HeaderStyle.DefaultRightCollapsedImage);
 		}
 		protected string GetDefaultImageScriptCode() {
 			StringWriter sw = new StringWriter();		

@@ -91,7 +91,7 @@ namespace DevExpress.Web.NavBar.Internal {
 				// the title text.
 				label3.Font = label4.Font = linkLabel1.Font = linkLabel2.Font = new Font("Microsoft Sans Serif", 8);
 				btnOk.Font = new Font("Arial", 9, FontStyle.Bold);
-				font1 = SetFont(fontSize);
+				font1 = CreateTitleFont(fontSize);
 				font2 = new Font("Times New Roman", 11, FontStyle.Bold);
 				label5.Font = new Font("Arial", 7, FontStyle.Bold);
 			} catch {}
@@ -233,7 +233,7 @@ namespace DevExpress.Web.NavBar.Internal {
 			this.ResumeLayout(false);
 
 		}
-		private Font SetFont(int fontSize) {
+		private Font CreateTitleFont(int fontSize) {
 			return new Font("Arial", fontSize, FontStyle.Bold);
 		}
 		private void frmAboutSN_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
@@ -254,7 +254,7 @@ namespace DevExpress.Web.NavBar.Internal {
 			// plus textBox1, 24 + 220 = 244 px), but never below 8 pt. fontSize is a field, so the
 			// smaller size carries over to later repaints.
 			while(e.Graphics.MeasureString(text, font1).Width > w && fontSize > 8) 
-				font1 = SetFont(fontSize = fontSize - 1);
+				font1 = CreateTitleFont(fontSize = fontSize - 1);
 
 			// A white copy drawn one pixel lower and to the right gives the coloured title a
 			// shadow.
