@@ -189,10 +189,10 @@ namespace IxteVio.Data {
 			q.SetParameter("text", sale.Id);
 			q.SetParameter("text2", Guid.Empty);
 			q.SetParameter("text3", sale.AuctionNumber);
-			IList send = q.List();
-			foreach(Guid id in send) {
-				AccountTransaction bal = Load(id);
-				list.Add(bal);
+			IList ids = q.List();
+			foreach(Guid id in ids) {
+				AccountTransaction transaction = Load(id);
+				list.Add(transaction);
 			}
 			session.Close();			
 			return list;
@@ -229,8 +229,8 @@ namespace IxteVio.Data {
 			if (!account.Equals(Guid.Empty)) q.SetParameter("account", account);
 			if (number.Length > 0) q.SetParameter("number", number);
 			if (limit > 0) q.SetMaxResults(limit);
-			IList send = q.List();
-			foreach(Guid id in send) {
+			IList ids = q.List();
+			foreach(Guid id in ids) {
 				AccountTransaction transaction = Load(id);
 				list.Add(transaction);
 			}
@@ -251,8 +251,8 @@ namespace IxteVio.Data {
                     order by t.Type, t.TransactionDate");
 			q.SetParameter("beginning", beginning);
 			q.SetParameter("ending", ending);
-			IList send = q.List();
-			foreach(Guid id in send) {
+			IList ids = q.List();
+			foreach(Guid id in ids) {
 				AccountTransaction transaction = Load(id);
 				list.Add(transaction);
 			}
@@ -277,13 +277,13 @@ namespace IxteVio.Data {
 			// Only the 500 newest transactions are scanned, so payees used only before those are
 			// not offered.
 			q.SetMaxResults(500);
-			IList send = q.List();
-			foreach(object[] obj in send) {
+			IList rows = q.List();
+			foreach(object[] row in rows) {
 				// Keys are lowercased so payees differing only in case collapse to one entry;
 				// because rows come newest first, the first one seen (the most recent) wins.
-				string key = ((string)obj[0]).ToLower();
+				string key = ((string)row[0]).ToLower();
 				if (!list.ContainsKey(key)) {
-					Memorized memorized = new Memorized((string)obj[0], (string)obj[1], (decimal)obj[2]);
+					Memorized memorized = new Memorized((string)row[0], (string)row[1], (decimal)row[2]);
 					list.Add(key, memorized);
 				}
 			}

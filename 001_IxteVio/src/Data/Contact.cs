@@ -254,14 +254,11 @@ namespace IxteVio.Data
 			notes = "";
         }
         /// <summary>
-        /// Copy fills and returns the instance it is given, so c is the fresh contact after the
-        /// call.
+        /// Copy fills and returns the instance it is given, here a fresh contact.
         /// </summary>
         public Contact Clone()
         {
-            Contact c = new Contact();
-            c = Copy(c);
-            return c;
+            return Copy(new Contact());
         }
         /// <summary>
         /// Copy's the current object to another copy.  Allows us to easily cancel editing objects in a windows form without saving.
@@ -351,7 +348,7 @@ namespace IxteVio.Data
             queryCount.SetParameter("text", formattedString);
             count = (int)(long)queryCount.UniqueResult();
             // Load Contacts
-            ArrayList Array = new ArrayList();
+            ArrayList contacts = new ArrayList();
             IQuery query = session.CreateQuery("select c.Id from Contact c \r\n\t\t\t\twhere (c.Name like :text or c.Company like :text or c.FileAs like :text) \r\n\t\t\t\tand c.Deleted = 0 \r\n\t\t\t\torder by c.FileAs");
             query.SetParameter("text", formattedString);
             query.SetMaxResults(100);
@@ -361,10 +358,10 @@ namespace IxteVio.Data
             foreach (Guid id in results)
             {
                 Contact contact = Contact.Load(id);
-                Array.Add(contact);
+                contacts.Add(contact);
             }
             session.Close();
-            return Array;
+            return contacts;
         }
 		/// <summary>
 		/// Example: city "Austin", state "TX", zip "78701" gives "Austin, TX  78701". With an empty

@@ -279,9 +279,7 @@ namespace IxteVio.Data
 		/// </summary>
 		public InventoryItem Clone()
 		{
-			InventoryItem item = new InventoryItem();
-			item = Copy(item);
-			return item;
+			return Copy(new InventoryItem());
 		}
 
 		/// <summary>
@@ -428,9 +426,9 @@ namespace IxteVio.Data
 		public static int Count()
 		{
 			ISession session = Database.Configure().OpenSession();
-			IQuery itemNumberQuery = session.CreateQuery("select count(*) from InventoryItem i");
+			IQuery countQuery = session.CreateQuery("select count(*) from InventoryItem i");
 			// Counts every row, deleted items included.
-			int count = (int)(long)itemNumberQuery.UniqueResult();
+			int count = (int)(long)countQuery.UniqueResult();
 			session.Close();
 			return count;
 		}

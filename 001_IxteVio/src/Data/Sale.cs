@@ -155,9 +155,7 @@ namespace IxteVio.Data
 		}
 
 		public Sale Clone() {
-			Sale clone = new Sale();
-			clone = Copy(clone);
-			return clone;
+			return Copy(new Sale());
 		}
 
 		/// <summary>
@@ -215,9 +213,9 @@ namespace IxteVio.Data
 			Sale sale;
 			ISession session = Database.Configure().OpenSession();
 			sale = (Sale)session.Load(typeof(Sale), saleId);
-			InventoryItem i = InventoryItem.Load(sale.InventoryItemId);
-			sale.itemNumber = i.ItemNumber;
-			sale.itemName = i.Name;
+			InventoryItem item = InventoryItem.Load(sale.InventoryItemId);
+			sale.itemNumber = item.ItemNumber;
+			sale.itemName = item.Name;
 			session.Close();
 			sale.dirty = false;
 			return sale;

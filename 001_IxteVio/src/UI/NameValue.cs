@@ -36,7 +36,7 @@ namespace IxteVio.UI
 		/// </summary>
 		public static ArrayList EnumToList(Type t)
 		{
-			ArrayList Array = new ArrayList();
+			ArrayList list = new ArrayList();
 			string[] names = Enum.GetNames(t);
 			foreach (string name in names)
 			{
@@ -45,10 +45,10 @@ namespace IxteVio.UI
 					NameValue nameValue = new NameValue();
 					nameValue.Name = name.Replace('_', ' ');
 					nameValue.Id = Enum.Parse(t, name);
-					Array.Add(nameValue);
+					list.Add(nameValue);
 				}
 			}
-			return Array;
+			return list;
 		}
 	}
 }

@@ -73,7 +73,7 @@ public class frmMain : Form
     private void InitializeComponent()
     {
         components = new Container();
-        ComponentResourceManager c = new(typeof(frmMain));
+        ComponentResourceManager resources = new(typeof(frmMain));
         imageList1 = new ImageList(components);
         splitContainer1 = new SplitContainer();
         lblHeading = new Label();
@@ -109,7 +109,7 @@ public class frmMain : Form
         // 
         // imageList1
         // 
-        imageList1.ImageStream = (ImageListStreamer)c.GetObject("imageList1.ImageStream");
+        imageList1.ImageStream = (ImageListStreamer)resources.GetObject("imageList1.ImageStream");
         imageList1.TransparentColor = Color.Transparent;
         imageList1.Images.SetKeyName(0, "folder.png");
         imageList1.Images.SetKeyName(1, "Item.png");
@@ -197,7 +197,7 @@ public class frmMain : Form
             new DevExpress.XtraNavBar.NavBarItemLink(nbiNewTransaction),
             new DevExpress.XtraNavBar.NavBarItemLink(nbiImportTransactions),
             new DevExpress.XtraNavBar.NavBarItemLink(nbiSearchTransaction)});
-        nbgTransaction.LargeImage = (Image)c.GetObject("nbgTransaction.LargeImage");
+        nbgTransaction.LargeImage = (Image)resources.GetObject("nbgTransaction.LargeImage");
         nbgTransaction.Name = "nbgTransaction";
         // 
         // nbiNewTransaction
@@ -227,7 +227,7 @@ public class frmMain : Form
             new DevExpress.XtraNavBar.NavBarItemLink(nbiNewInventoryItem),
             new DevExpress.XtraNavBar.NavBarItemLink(nbiExportItem),
             new DevExpress.XtraNavBar.NavBarItemLink(nbiSearchInventoryItem)});
-        nbgInventoryItem.LargeImage = (Image)c.GetObject("nbgInventoryItem.LargeImage");
+        nbgInventoryItem.LargeImage = (Image)resources.GetObject("nbgInventoryItem.LargeImage");
         nbgInventoryItem.Name = "nbgInventoryItem";
         // 
         // nbiNewInventoryItem
@@ -256,7 +256,7 @@ public class frmMain : Form
         nbgContact.ItemLinks.AddRange(new DevExpress.XtraNavBar.NavBarItemLink[] {
             new DevExpress.XtraNavBar.NavBarItemLink(nbiNewContact),
             new DevExpress.XtraNavBar.NavBarItemLink(nbiSearchContact)});
-        nbgContact.LargeImage = (Image)c.GetObject("nbgContact.LargeImage");
+        nbgContact.LargeImage = (Image)resources.GetObject("nbgContact.LargeImage");
         nbgContact.Name = "nbgContact";
         // 
         // nbiNewContact
@@ -278,7 +278,7 @@ public class frmMain : Form
         nbgSale.GroupStyle = DevExpress.XtraNavBar.NavBarGroupStyle.LargeIconsList;
         nbgSale.ItemLinks.AddRange(new DevExpress.XtraNavBar.NavBarItemLink[] {
             new DevExpress.XtraNavBar.NavBarItemLink(nbiSearchSale)});
-        nbgSale.LargeImage = (Image)c.GetObject("nbgSale.LargeImage");
+        nbgSale.LargeImage = (Image)resources.GetObject("nbgSale.LargeImage");
         nbgSale.Name = "nbgSale";
         // 
         // nbiSearchSale
@@ -298,7 +298,7 @@ public class frmMain : Form
         // 
         // imageList2
         // 
-        imageList2.ImageStream = (ImageListStreamer)c.GetObject("imageList2.ImageStream");
+        imageList2.ImageStream = (ImageListStreamer)resources.GetObject("imageList2.ImageStream");
         imageList2.TransparentColor = Color.Transparent;
         imageList2.Images.SetKeyName(0, "folder.png");
         imageList2.Images.SetKeyName(1, "Item.png");
@@ -354,7 +354,7 @@ public class frmMain : Form
         AutoScaleBaseSize = new Size(5, 13);
         ClientSize = new Size(973, 680);
         Controls.Add(tableLayoutPanel1);
-        Icon = (Icon)c.GetObject("$this.Icon");
+        Icon = (Icon)resources.GetObject("$this.Icon");
         MainMenuStrip = menuStrip1;
         MinimumSize = new Size(649, 399);
         Name = "frmMain";
@@ -996,11 +996,9 @@ public class frmMain : Form
             Position p = Position.FromXML(saved);
             if (p.IsValid())
             {
-                Size s = new(p.w, p.h);
-                Size = s;
-                Point l = new(p.x, p.y);
+                Size = new(p.w, p.h);
                 StartPosition = FormStartPosition.Manual;
-                Location = l;
+                Location = new(p.x, p.y);
             }
         }
         catch
@@ -1013,8 +1011,7 @@ public class frmMain : Form
     {
         try
         {
-            Point l = Location;
-            Position p = new(l.X, Location.Y, Size.Width, Size.Height);
+            Position p = new(Location.X, Location.Y, Size.Width, Size.Height);
             Settings.SaveSetting("frmMain.Position", p.ToXML()!);
         }
         catch
@@ -1110,30 +1107,30 @@ public class frmMain : Form
     /// </summary>
     private void mmDelete_Click(object sender, EventArgs e)
     {
-        ucMain? index = null;
+        ucMain? view = null;
 
         if (currentFolder != null)
         {
             switch (currentFolder.ContentType)
             {
                 case FolderContentType.Contacts:
-                    index = mainContacts;
+                    view = mainContacts;
                     break;
                 case FolderContentType.Inventory_Items:
-                    index = mainItems;
+                    view = mainItems;
                     break;
                 case FolderContentType.Sales:
-                    index = mainSales;
+                    view = mainSales;
                     break;
                 case FolderContentType.Transactions:
-                    index = mainTransactions;
+                    view = mainTransactions;
                     break;
             }
         }
 
-        if (index != null)
+        if (view != null)
         {
-            index.DeleteSelected();
+            view.DeleteSelected();
         }
         else
         {

@@ -242,15 +242,14 @@ namespace IxteVio.UI
             cbStatus.ValueMember = "Id";
 
             ContextMenu cm = new ContextMenu();
-            MenuItem mi;
-            mi = new MenuItem("Open Sale");
-            mi.Click += new EventHandler(cmOpen_Click);
+            MenuItem open = new MenuItem("Open Sale");
+            open.Click += new EventHandler(cmOpen_Click);
             MenuItem delete = new MenuItem("Delete Sale");
             delete.Click += new EventHandler(cmDelete_Click);
             MenuItem item = new MenuItem("Open Inventory Item");
             item.Click += new EventHandler(cmItem_Click);
             // Menu order is inventory item, open sale, delete.
-            cm.MenuItems.AddRange(new MenuItem[]{item, mi, delete});
+            cm.MenuItems.AddRange(new MenuItem[]{item, open, delete});
             listView1.ContextMenu = cm;
         }
 
@@ -366,8 +365,8 @@ namespace IxteVio.UI
             {
                 try
                 {
-                    Sale m = (Sale)item.Tag;
-                    m.Delete();
+                    Sale sale = (Sale)item.Tag;
+                    sale.Delete();
                 }
                 catch (Exception ex)
                 {
